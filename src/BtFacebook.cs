@@ -34,6 +34,7 @@ public class BtFacebook : MonoBehaviour
     {
         // Moved 5000 units off-screen instead of disabled, so it stays active and subscribed.
         transform.localPosition += Vector3.right * 5000;
+        StartCoroutine(CheckBackUp());
         if (Application.loadedLevelName == "MapDetail")
         {
             transform.parent.gameObject.SetActive(false);

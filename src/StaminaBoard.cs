@@ -103,6 +103,7 @@ public class StaminaBoard : MonoBehaviour
 	void Start () 
 	{		
 		instance = this;
+		staminaBonus = ObscuredPrefs.GetInt("StaminaBonus", 0);
 
 		Stamina = ObscuredPrefs.GetInt("STAMINA", STAMINA_MAX);
 		// The key is spelled "StatinaTime" everywhere, and reads and writes must use the same

@@ -1,0 +1,119 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+/// <summary>
+/// The hero on the field: the selected hero's data (health in hearts), the selected gun, the
+/// dash and the picked-up power-ups.
+/// </summary>
+public class PlayerController : MonoBehaviour
+{
+    public static PlayerController instance;
+
+    public enum DIRECTION
+    {
+        NONE, LEFT, RIGHT
+    }
+
+    public enum STATE
+    {
+        IDLE, DASH
+    }
+
+    public DIRECTION direction = DIRECTION.RIGHT;
+    public float dashSpeed = 15f;
+    public float dashTime = 0.2f;
+    /// <summary>
+    /// True until the player is first hit.
+    /// </summary>
+    public bool unTouch = true;
+
+    bool isAttack;
+    float fireCount;
+    float dashCount;
+
+    public PlayerData Data { get; private set; }
+    public GunData GunData { get; private set; }
+    public STATE State { get; private set; }
+    public bool BulletEffect { get; set; }
+    public bool EnergyEffect { get; set; }
+    public bool IsShield { get; set; }
+
+    void Awake()
+    {
+        instance = this;
+        // The hero and gun picked in the menu (BtHero saves "HeroIndex"); the first gun when none is.
+        Data = PlayerData.Load((PlayerData.TYPE)ObscuredPrefs.GetInt("HeroIndex", 0));
+        GunData = GunData.Load() ?? GunData.Load(GunData.TYPE.ICE);
+    }
+
+    void Update()
+    {
+        if (State == STATE.DASH)
+        {
+            transform.position += Vector3.right * (direction == DIRECTION.LEFT ? -dashSpeed : dashSpeed) * Time.deltaTime;
+            dashCount -= Time.deltaTime;
+            if (dashCount <= 0)
+            {
+                State = STATE.IDLE;
+            }
+        }
+        if (isAttack)
+        {
+            fireCount -= Time.deltaTime;
+            if (fireCount <= 0)
+            {
+                fireCount += GunData.fireRate;
+                // Bullet prefabs are named after the gun type.
+                MyPool.SpawnObj("Bullet", GunData.type.ToString(), transform.position + GunData.shootPoint);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A shield takes the hit; otherwise one heart is lost.
+    /// </summary>
+    public void GetDamage()
+    {
+        if (IsShield)
+        {
+            IsShield = false;
+            return;
+        }
+        unTouch = false;
+        Data.health = Mathf.Max(0, Data.health - 1);
+    }
+
+    public void AddHeart()
+    {
+        Data.health += 1;
+    }
+
+    public void SuddenDeath()
+    {
+        Data.health = 0;
+    }
+
+    /// <summary>
+    /// Dashes dashTime seconds toward dir (NONE: the way the hero faces).
+    /// </summary>
+    public void OnDash(DIRECTION dir)
+    {
+        if (dir != DIRECTION.NONE)
+        {
+            direction = dir;
+        }
+        State = STATE.DASH;
+        dashCount = dashTime;
+    }
+
+    public void InitGunData(GunData.TYPE type)
+    {
+        GunData = GunData.Load(type);
+    }
+
+    public void StartAttack()
+    {
+        isAttack = true;
+        fireCount = 0;
+    }
+}
