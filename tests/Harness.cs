@@ -47,15 +47,18 @@ public static class Harness
             {
                 try { new WebClient().DownloadString(serverUrl + "index.php?index=get_time"); break; }
                 catch (WebException) { Thread.Sleep(50); }
+                if (i == 199) throw new Exception("the game server stand-in did not start");
             }
         }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl.TrimEnd('/'));
     }
 
-    /// <summary>Steps frames until the condition holds (requests finish in real time).</summary>
-    public static bool RunUntil(Func<bool> done, float seconds = 10)
+    /// <summary>Steps frames until the condition holds; requests finish in real time, so the
+    /// limit is real seconds.</summary>
+    public static bool RunUntil(Func<bool> done, float seconds = 20)
     {
-        for (float t = 0; t < seconds && !done(); t += 0.05f)
+        var clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < seconds)
         {
             Host.Step(0.05f);
             Thread.Sleep(5);

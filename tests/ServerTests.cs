@@ -19,12 +19,18 @@ public class ServerTests
         return new GameObject("stats").AddComponent<DeviceStatistics>();
     }
 
+    // Real HTTP: allow some real seconds.
+    static void Wait(Func<bool> done)
+    {
+        Assert.True(Harness.RunUntil(done));
+    }
+
     [Fact]
     public void DeviceStatisticsReportsToServer()
     {
         DeviceStatistics ds = StartStatistics();
         Constant.SetHighScore(4, 8, 7777);
-        Assert.True(Harness.RunUntil(() => DeviceStatistics.isInit && ds.timeStartSecond > 0));
+        Wait(() => DeviceStatistics.isInit && ds.timeStartSecond > 0);
 
         Assert.Equal("0123456789abcdef", DeviceStatistics.androidID);
         Assert.Equal("Update", ds.title);
@@ -33,19 +39,26 @@ public class ServerTests
         Assert.Equal("com.example.moregame", ds.moreGameDatas[0].packageName);
         Assert.Equal(50, ds.moreGameDatas[0].value);
         Assert.InRange((ds.GetCurrentTime() - DateTime.Now).TotalMinutes, -1, 1);
-        Assert.Equal(TimeSpan.Zero, (ds.GetCurrentTime() + ds.GetNextDayTime()).TimeOfDay);
+        // The countdown ends at midnight (whole seconds).
+        Assert.InRange((ds.GetCurrentTime() + ds.GetNextDayTime()).TimeOfDay.TotalSeconds, 0, 1);
 
         // The 40th stage entry of the info post and a pushed stage both reach the leaderboard.
         ds.PushStage(0, 3, 9876, 30, 9);
-        string last = null, pushed = null;
+        string last = null;
         ds.GetListHighScore(4, 8, 0, 10, t => last = t);
-        Assert.True(Harness.RunUntil(() => last != null));
+        Wait(() => last != null);
         Assert.Contains("\"user_id\":\"0123456789abcdef\",\"name\":\"\",\"score\":7777", last);
-        Assert.True(Harness.RunUntil(() =>
+        // Asked again until the push has been stored.
+        string board = "";
+        Wait(() =>
         {
-            ds.GetListHighScore(0, 3, 0, 10, t => pushed = t);
-            return pushed != null && pushed.Contains("\"score\":9876,\"rank\":1");
-        }));
+            if (board == "")
+            {
+                board = null;
+                ds.GetListHighScore(0, 3, 0, 10, t => board = t.Contains("\"score\":9876,\"rank\":1") ? t : "");
+            }
+            return !string.IsNullOrEmpty(board);
+        });
 
         Environment.SetEnvironmentVariable("INSTALLED_PACKAGES", "com.example.moregame");
         Assert.True(DeviceStatistics.CheckInstallPackage("com.example.moregame"));
@@ -58,14 +71,14 @@ public class ServerTests
         DeviceStatistics ds = StartStatistics();
         Constant.SetHighScore(0, 1, 20000);
         Constant.SetHighScore(0, 2, 10000);
-        Assert.True(Harness.RunUntil(() => DeviceStatistics.isRequest));
+        Wait(() => DeviceStatistics.isRequest);
         Assert.Equal(500, Constant.GetHighScore(0, 1));
         Assert.Equal(10000, Constant.GetHighScore(0, 2));
 
         Constant.SetHighScore(0, 1, 20000);
         DeviceStatistics.isRequest = false;
         ds.PushInfo();
-        Assert.True(Harness.RunUntil(() => DeviceStatistics.isRequest));
+        Wait(() => DeviceStatistics.isRequest);
         Assert.Equal(20000, Constant.GetHighScore(0, 1));
     }
 
