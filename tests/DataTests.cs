@@ -6,15 +6,11 @@ using EncryptStringSample;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 /// <summary>Data, money, saves and settings jobs: J1, J7, J8, J9, J12, J14, J32.</summary>
 public class DataTests
 {
-    static T Add<T>() where T : Component
-    {
-        return new GameObject(typeof(T).Name).AddComponent<T>();
-    }
-
     static UIGrid Pips(int count)
     {
         var grid = Add<UIGrid>();

@@ -3,15 +3,11 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 /// <summary>Dialog bubbles (J16) and the ads test screen (J31).</summary>
 public class DialogAdsTests
 {
-    static T Add<T>() where T : Component
-    {
-        return new GameObject(typeof(T).Name).AddComponent<T>();
-    }
-
     [Fact]
     public void DialogGrowsTypesHidesAndDetailStepsRun()
     {

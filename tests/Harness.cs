@@ -53,6 +53,14 @@ public static class Harness
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl.TrimEnd('/'));
     }
 
+    /// <summary>An object holding one component, as a scene's object does.</summary>
+    public static T Add<T>(Transform parent = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
     /// <summary>Steps frames until the condition holds; requests finish in real time, so the
     /// limit is real seconds.</summary>
     public static bool RunUntil(Func<bool> done, float seconds = 20)

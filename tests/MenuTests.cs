@@ -4,17 +4,11 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 /// <summary>Menu, shop, login and network jobs: J3-J6, J10, J11, J13, J15.</summary>
 public class MenuTests
 {
-    static T Add<T>(Transform parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
     static GameObject Go(Transform parent = null, bool active = false)
     {
         var go = new GameObject();
