@@ -62,7 +62,7 @@ public class GameData
             for (int i = 0; i < node["level"].Count; i++)
             {
                 JSONNode l = node["level"][i];
-                hero.listLevel.Add(new PlayerLevelData { health = F(l[0]), speed = F(l[1]), fireRate = F(l[2]), cost = l[3].AsInt });
+                hero.listLevel.Add(new PlayerLevelData { health = F(l[0]), cost = l[1].AsInt });
             }
             listChar[t.ToString()] = hero;
         }
@@ -108,8 +108,6 @@ public class PlayerDataConstant
 public class PlayerLevelData
 {
     public float health;
-    public float speed;
-    public float fireRate;
     public int cost;
 }
 

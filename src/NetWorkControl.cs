@@ -28,6 +28,15 @@ public class NetWorkControl : MonoBehaviour
         StartCoroutine(RequestTime());
     }
 
+    void OnApplicationPause(bool pauseStatus)
+    {
+        // Fetched again on resume while offline, as DeviceStatistics does.
+        if (!pauseStatus && !internetConnection)
+        {
+            StartCoroutine(RequestTime());
+        }
+    }
+
     IEnumerator RequestTime()
     {
         WWW www = new WWW("https://api.game-server.example/index.php?index=get_time");

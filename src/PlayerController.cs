@@ -57,7 +57,8 @@ public class PlayerController : MonoBehaviour
                 State = STATE.IDLE;
             }
         }
-        if (isAttack)
+        // Guns without a fire rate (GunData leaves it 0) do not fire on their own.
+        if (isAttack && GunData.fireRate > 0)
         {
             fireCount -= Time.deltaTime;
             if (fireCount <= 0)

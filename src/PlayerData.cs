@@ -33,8 +33,6 @@ public class PlayerData
     public TYPE type;
     public int upgradeTime;
     public float health;
-    public float speed;
-    public float fireRate;
     public string abilityType;
     public float abilityRate;
 
@@ -51,8 +49,6 @@ public class PlayerData
     {
         PlayerDataConstant hero = GameData.GetInstance().listChar[type.ToString()];
         health = hero.listLevel[upgradeTime].health;
-        speed = hero.listLevel[upgradeTime].speed;
-        fireRate = hero.listLevel[upgradeTime].fireRate;
         abilityType = hero.abilityType;
         abilityRate = hero.abilityRate;
     }

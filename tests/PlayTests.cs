@@ -203,8 +203,9 @@ public class PlayTests
         Assert.Equal(coin.value, CoinManager.instance.TotalCoin);
         Assert.False(coin.gameObject.activeSelf);
 
-        // A kill within 2 s raises the combo; a later one starts over.
-        Spawn<NormalEnemy>("NORMAL", 0, 1).GetDamage(99);
+        // A kill within 2 s raises the combo; a later one starts over. The pool reuses the dead one.
+        Assert.Same(e, Spawn<NormalEnemy>("NORMAL", 0, 1));
+        e.GetDamage(99);
         Assert.Equal(2, Combo.instance.highestCombo);
         Host.Run(2.5f);
         Spawn<NormalEnemy>("NORMAL", 0, 1).GetDamage(99);

@@ -15,7 +15,8 @@ public class ServerTests
         DeviceStatistics.isInit = false;
         DeviceStatistics.isRequest = false;
         FacebookManager.player = null;
-        new GameObject("net").AddComponent<NetWorkControl>();
+        // NetWorkControl is there but does not fetch: DeviceStatistics keeps its own server time.
+        new GameObject("net").AddComponent<NetWorkControl>().enabled = false;
         return new GameObject("stats").AddComponent<DeviceStatistics>();
     }
 

@@ -9,12 +9,10 @@ namespace Facebook.Unity
 {
     public delegate void FacebookDelegate<T>(T result);
 
-    public enum HttpMethod { GET, POST }
+    public enum HttpMethod { GET }
 
     public interface ILoginResult
     {
-        string Error { get; }
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult
@@ -27,7 +25,6 @@ namespace Facebook.Unity
     class Result : ILoginResult, IGraphResult
     {
         public string Error { get; set; }
-        public AccessToken AccessToken { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
         public Texture2D Texture { get; set; }
     }
@@ -45,9 +42,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public const string UserName = "Local Player";
-        public const string UserEmail = "local.player@example.com";
-
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn
@@ -69,7 +63,7 @@ namespace Facebook.Unity
             AccessToken.Set(Environment.GetEnvironmentVariable("FB_USER_ID") ?? "100000000000001");
             if (callback != null)
             {
-                callback(new Result { AccessToken = AccessToken.CurrentAccessToken });
+                callback(new Result());
             }
         }
 
@@ -94,8 +88,8 @@ namespace Facebook.Unity
             {
                 string id = AccessToken.CurrentAccessToken.UserId;
                 r.ResultDictionary["id"] = id;
-                r.ResultDictionary["name"] = UserName;
-                r.ResultDictionary["email"] = UserEmail;
+                r.ResultDictionary["name"] = "Local Player";
+                r.ResultDictionary["email"] = "local.player@example.com";
             }
             if (callback != null)
             {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LeanTweenType { linear, easeOutQuad }
+public enum LeanTweenType { easeOutQuad }
 
 public class LTDescr
 {

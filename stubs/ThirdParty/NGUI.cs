@@ -43,7 +43,6 @@ public class UITexture : UIBasicSprite
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
 
     // Places the active children in one row, a cell apart.
     public void Reposition()

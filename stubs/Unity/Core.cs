@@ -21,30 +21,13 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static void Destroy(Object obj) => Host.Destroy(obj, 0);
-        public static void Destroy(Object obj, float t) => Host.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Host.Kill(obj);
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.keep = true;
-        }
-        public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Host.Clone(original, null, worldPositionStays, parent);
+        public static void Destroy(Object obj) => Host.Destroy(obj);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Host.Clone(original, Tuple.Create(position, rotation), true, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Host.Clone(original, Tuple.Create(position, rotation), true, parent);
-        public static Object Instantiate(Object original) => Instantiate<Object>(original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+            => (T)Host.Clone(original, position, rotation);
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var r = new List<T>();
@@ -62,21 +45,20 @@ namespace UnityEngine
     {
         internal List<Component> comps = new List<Component>();
         internal Transform tr;
-        internal bool active = true, keep, asset;
+        internal bool active = true, asset;
         public string tag = "Untagged";
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-        internal GameObject(string name, bool shell)
+        public GameObject(string name)
         {
             this.name = name;
             Attach(new Transform());
             Host.objects.Add(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components) AddComponent(t);
         }
         internal void Attach(Component c)
         {
@@ -86,10 +68,8 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !asset && !destroyed && (tr.par == null || tr.par.go.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -109,9 +89,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
         {
-            foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in rc.types)
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
             if (typeof(Transform).IsAssignableFrom(t))
             {
                 if (!t.IsInstanceOfType(tr)) tr.Swap((Transform)Activator.CreateInstance(t, true));
@@ -124,9 +101,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
-        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var r = new List<T>();
@@ -146,9 +120,6 @@ namespace UnityEngine
             foreach (Component c in comps.ToArray())
                 if (!c.destroyed) Host.Call(c, m, v, hasArg);
         }
-
-        public static GameObject Find(string name)
-            => Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -158,13 +129,8 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.tr;
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) => go.tag == t;
+        public string tag => go.tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 
@@ -180,11 +146,11 @@ namespace UnityEngine
                 Host.Call(this, "Awake", null, false);
                 if (destroyed) return;
             }
+            if (!act) Host.StopRoutines(this);
             bool on = act && On;
             if (on == live) return;
             live = on;
             Host.Call(this, on ? "OnEnable" : "OnDisable", null, false);
-            if (!act) Host.StopRoutines(this, null);
         }
     }
 
@@ -192,7 +158,6 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; Sync(); } }
-        public bool isActiveAndEnabled => live;
         internal override bool On => m_Enabled;
     }
 
@@ -207,9 +172,7 @@ namespace UnityEngine
             }
             return Host.StartRoutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopRoutines(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) Host.StopRoutines(this, routine); }
-        public void StopAllCoroutines() => Host.StopRoutines(this, null);
+        public void StopAllCoroutines() => Host.StopRoutines(this);
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Inv(this, methodName, time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
@@ -217,8 +180,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() => Host.invokes.RemoveAll(i => i.mb == this);
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.mb == this && i.name == methodName);
-        public bool IsInvoking() => Host.invokes.Any(i => i.mb == this);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.mb == this && i.name == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -230,11 +191,9 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return m_Pos; } set { m_Pos = value; } }
         public Vector3 localScale { get { return m_Scale; } set { m_Scale = value; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(m_Euler); } set { m_Euler = value.eulerAngles; } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { m_Euler = value; } }
         public Quaternion rotation
         {
-            get { return par == null ? localRotation : par.rotation * localRotation; }
+            get { return par == null ? Quaternion.Euler(m_Euler) : par.rotation * Quaternion.Euler(m_Euler); }
             set { m_Euler = par == null ? value.eulerAngles : value.eulerAngles - par.rotation.eulerAngles; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
@@ -251,22 +210,13 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
-        public Transform parent { get { return par; } set { SetParent(value, true); } }
+        public Transform parent { get { return par; } set { SetParent(value); } }
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string n in path.Split('/'))
-                if ((t = t.kids.FirstOrDefault(k => k.name == n)) == null) return null;
-            return t;
-        }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p)
         {
             if (p == par) return;
             Vector3 pos = position, scale = lossyScale, euler = eulerAngles;
@@ -274,13 +224,10 @@ namespace UnityEngine
             if (par != null) par.kids.Remove(this);
             par = p;
             if (p != null) p.kids.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                eulerAngles = euler;
-                Vector3 s = p == null ? Vector3.one : p.lossyScale;
-                m_Scale = new Vector3(Div(scale.x, s.x), Div(scale.y, s.y), Div(scale.z, s.z));
-            }
+            position = pos;
+            eulerAngles = euler;
+            Vector3 s = p == null ? Vector3.one : p.lossyScale;
+            m_Scale = new Vector3(Div(scale.x, s.x), Div(scale.y, s.y), Div(scale.z, s.z));
             if (was != go.activeInHierarchy) go.Sync();
         }
 
@@ -300,11 +247,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
     }
 
     public class YieldInstruction { }
@@ -313,25 +255,12 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double until;
-        public WaitForSecondsRealtime(float time) => until = Time.real + time;
-        public override bool keepWaiting => Time.real + 1e-5 < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> pred;
-        public WaitUntil(Func<bool> predicate) => pred = predicate;
-        public override bool keepWaiting => !pred();
     }
     public sealed class Coroutine : YieldInstruction
     {
@@ -344,27 +273,10 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal Type[] types;
-        public RequireComponent(Type t) { types = new[] { t }; }
-        public RequireComponent(Type t, Type t2) { types = new[] { t, t2 }; }
-    }
 }
 
 namespace UnityEngine.SceneManagement
 {
     // Only imported by the scripts; a type is needed for the namespace to exist in the assembly.
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
-    }
+    public static class SceneManager { }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static List<Inv> invokes = new List<Inv>();
         static List<Coroutine> routines = new List<Coroutine>();
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
+        static List<Object> doomed = new List<Object>();
         static Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
         static bool inFrame;
         static string levelToLoad;
@@ -73,8 +73,7 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); }
             }
             finally { inFrame = false; }
-            foreach (var d in doomed.ToArray())
-                if (d.Value <= Time.now + 1e-5) { doomed.Remove(d); Kill(d.Key); }
+            foreach (Object d in doomed.ToArray()) { doomed.Remove(d); Kill(d); }
             invokes.RemoveAll(i => i.mb.destroyed);
             if (levelToLoad != null) { string l = levelToLoad; levelToLoad = null; Load(l); }
         }
@@ -138,12 +137,11 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopRoutines(MonoBehaviour mb, object which)
+        internal static void StopRoutines(Component mb)
         {
             foreach (Coroutine c in routines)
-                if (c.owner == mb && (which == null || which == c || which == c.it)) c.done = true;
+                if (c.owner == mb) c.done = true;
         }
-        internal static void StopRoutines(Component c, object which) { if (c is MonoBehaviour) StopRoutines((MonoBehaviour)c, which); }
 
         static bool Ready(Coroutine c)
         {
@@ -169,10 +167,10 @@ namespace UnityEngine
             c.wait = w;
         }
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;
-            if (inFrame || t > 0) doomed.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
+            if (inFrame) doomed.Add(obj);
             else Kill(obj);
         }
 
@@ -198,7 +196,7 @@ namespace UnityEngine
         static void End(Component c)
         {
             if (c.live) { c.live = false; Call(c, "OnDisable", null, false); }
-            StopRoutines(c, null);
+            StopRoutines(c);
             if (c.awoken) Call(c, "OnDestroy", null, false);
             c.destroyed = true;
             invokes.RemoveAll(i => i.mb == c);
@@ -213,46 +211,30 @@ namespace UnityEngine
         static void Load(string name)
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.tr.par == null && !go.keep) Kill(go);
+                if (go.tr.par == null) Kill(go);
             Application.level = name;
             Action build;
             if (scenes.TryGetValue(name, out build)) build();
         }
 
         // Instantiate: clones the hierarchy, copies serialized fields, remaps references into the clone.
-        internal static Object Clone(Object original, Tuple<Vector3, Quaternion> place, bool worldStays, Transform parent)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.go;
-            if (src == null)
-            {
-                var o = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, o, new Dictionary<Object, Object>());
-                o.name = original.name + "(Clone)";
-                return o;
-            }
+            var src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<Object, Object>();
             GameObject root = Shell(src, map);
             root.name = src.name + "(Clone)";
             foreach (var p in map.ToArray()) if (p.Key is Component) CopyFields(p.Key, p.Value, map);
-            if (place != null)
-            {
-                root.tr.position = place.Item1;
-                root.tr.rotation = place.Item2;
-            }
-            else if (parent == null || worldStays)
-            {
-                root.tr.position = src.tr.position;
-                root.tr.rotation = src.tr.rotation;
-            }
-            if (parent != null) root.tr.SetParent(parent, worldStays);
+            root.tr.position = position;
+            root.tr.rotation = rotation;
             if (root.activeInHierarchy) root.Sync();
             return map[original];
         }
 
         static GameObject Shell(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, true);
+            var go = new GameObject(src.name);
             map[src] = go;
             go.active = src.active;
             go.tag = src.tag;

@@ -1,7 +1,6 @@
 // Stand-in for Unity's 2D physics: Rigidbody2D integrates velocity and gravity into the position each
 // frame; colliders are boxes and circles tested by Physics2D.Raycast. Contacts are sent by the host.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,21 +14,18 @@ namespace UnityEngine
             get { return transform.position; }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
-        public void AddForce(Vector2 force) => velocity += force;
+        public void AddForce(Vector2 force) => velocity += force * 0.02f;
 
         internal void Integrate(float dt)
         {
-            if (isKinematic) return;
-            velocity += Physics2D.gravity * gravityScale * dt;
+            if (!isKinematic) velocity += Physics2D.gravity * gravityScale * dt;
             position += velocity * dt;
         }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-        public bool isTrigger;
-        internal Vector2 Center => (Vector2)transform.position + Vector2.Scale(offset, transform.lossyScale);
+        internal Vector2 Center => transform.position;
         internal virtual float Hit(Vector2 o, Vector2 d) => -1;
         // Distance along the unit ray d from o to the slab [lo, hi]: entry distance, or -1 when missed.
         internal static float Slab(Vector2 o, Vector2 d, Vector2 lo, Vector2 hi)
@@ -49,7 +45,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override float Hit(Vector2 o, Vector2 d)
         {
             Vector2 half = Vector2.Scale(size, transform.lossyScale) / 2, c = Center;
@@ -66,7 +62,7 @@ namespace UnityEngine
             Vector3 s = transform.lossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             Vector2 m = o - Center;
-            float b = Vector2.Dot(m, d), c = m.sqrMagnitude - r * r;
+            float b = m.x * d.x + m.y * d.y, c = m.sqrMagnitude - r * r;
             if (c <= 0) return 0;
             float disc = b * b - c;
             if (b > 0 || disc < 0) return -1;
@@ -85,7 +81,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics2D
@@ -102,7 +97,7 @@ namespace UnityEngine
                 float t = c.Hit(origin, d);
                 if (t < 0 || t > best) continue;
                 best = t;
-                hit = new RaycastHit2D { collider = c, distance = t, point = origin + d * t };
+                hit = new RaycastHit2D { collider = c, point = origin + d * t };
             }
             return hit;
         }
@@ -113,7 +108,5 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        // Layer names are not configured here: every name given selects all layers.
-        public static int GetMask(params string[] layerNames) => ~0;
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)now;
         public static float realtimeSinceStartup => (float)real;
-        public static int frameCount => Host.frame;
     }
 
     public static class Application
@@ -28,13 +27,11 @@ namespace UnityEngine
         public static string loadedLevelName => level;
         public static void LoadLevel(string name) => Host.LoadLevel(name);
         public static int targetFrameRate = -1;
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
     }
@@ -60,7 +57,7 @@ namespace UnityEngine
                         string[] f = line.Split('\t');
                         if (f.Length < 3) continue;
                         string k = Unesc(f[1]), v = Unesc(f[2]);
-                        data[k] = f[0] == "i" ? int.Parse(v) : f[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                        data[k] = f[0] == "i" ? int.Parse(v) : (object)v;
                     }
                 return data;
             }
@@ -73,21 +70,16 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllLines(FilePath, D.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Esc(p.Key) + "\t"
-                + Esc(p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : p.Value.ToString())));
+            File.WriteAllLines(FilePath, D.Select(p => (p.Value is int ? "i" : "s") + "\t" + Esc(p.Key) + "\t" + Esc(p.Value.ToString())));
         }
 
         static T Get<T>(string key, T def) { object v; return D.TryGetValue(key, out v) && v is T ? (T)v : def; }
         static void Set(string key, object v) { D[key] = v; Save(); }
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
         public static void DeleteAll() { D.Clear(); Save(); }
     }
 
@@ -102,17 +94,15 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         volatile bool done;
         string err;
         byte[] body = new byte[0];
-        public string url { get; private set; }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             Uri u;
             if (!string.IsNullOrEmpty(server) && Uri.TryCreate(url, UriKind.Absolute, out u))
@@ -126,7 +116,6 @@ namespace UnityEngine
             try
             {
                 var req = (HttpWebRequest)WebRequest.Create(target);
-                req.Timeout = 15000;
                 if (post != null)
                 {
                     req.Method = "POST";
@@ -158,31 +147,24 @@ namespace UnityEngine
         public bool isDone => done;
         public override bool keepWaiting => !done;
         public string error => done ? err : null;
-        public byte[] bytes => done ? body : new byte[0];
         public string text => done ? Encoding.UTF8.GetString(body) : "";
         public Texture2D texture => new Texture2D(8, 8);
-        public void Dispose() { }
     }
 
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
     }
 
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(TextAsset));
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
             string name = Path.GetFileName(path);
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault() : null;
-            if (type == typeof(Sprite)) return new Sprite { name = name };
-            if (file == null || !type.IsAssignableFrom(typeof(TextAsset))) return null;
-            byte[] b = File.ReadAllBytes(file);
-            return new TextAsset { name = name, bytes = b, text = Encoding.UTF8.GetString(b).TrimStart('\uFEFF') };
+            if (file == null || !typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
+            return new TextAsset { name = name, text = Encoding.UTF8.GetString(File.ReadAllBytes(file)).TrimStart('\uFEFF') } as T;
         }
     }
 }

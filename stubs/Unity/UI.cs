@@ -1,29 +1,19 @@
 // Stand-in for Unity's rendering and UI components (UnityEngine.UI, UnityEngine.U2D, Animator,
 // ParticleSystem, SpriteRenderer, Camera, Sprite, Texture): plain data holders, nothing is drawn.
-using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
-    public class Renderer : Component
-    {
-    }
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Color color = Color.white;
-        public Sprite sprite;
-        public bool flipX, flipY;
     }
 
     public struct AnimatorStateInfo
@@ -36,13 +26,9 @@ namespace UnityEngine
     {
         [SerializeField] string m_State = "";
         public float speed = 1;
-        Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void Play(string stateName) => m_State = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = m_State }; }
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetTrigger(string name) => parameters[name] = true;
+        public void SetFloat(string name, float value) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -54,20 +40,17 @@ namespace UnityEngine
             isPlaying = true;
             if (withChildren) foreach (var p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Play(false);
         }
-        public void Stop() => isPlaying = false;
-        public void Stop(bool withChildren) => Stop();
         public void Clear(bool withChildren) { }
     }
 
     public sealed class Camera : Behaviour
     {
-        public float orthographicSize = 5;
         public static Camera main
         {
             get
             {
                 var all = Object.FindObjectsOfType<Camera>().Where(c => c.enabled);
-                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
+                return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
         // One world unit is 100 pixels around the camera, which sits at the screen centre.
@@ -111,7 +94,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
     public class RawImage : Graphic
     {
@@ -121,17 +103,14 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
     }
-    public class Toggle : Selectable
-    {
-        public bool isOn;
-    }
+    public class Toggle : Selectable { }
     public class InputField : Selectable
     {
         public string text = "";
     }
     public class ScrollRect : MonoBehaviour
     {
-        public bool horizontal = true, vertical = true;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+        public bool horizontal = true;
+        public float horizontalNormalizedPosition;
     }
 }
