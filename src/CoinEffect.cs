@@ -37,9 +37,7 @@ public class CoinEffect : MonoBehaviour
         }
         timeCount += Time.deltaTime;
         float turn = timeCount < timeTrace ? rotation * Time.deltaTime : 360;
-        float angle = Constant.GetAngel(transform.position, target) - 90 - transform.eulerAngles.z;
-        angle = ((angle % 360) + 540) % 360 - 180;
-        transform.eulerAngles += Vector3.forward * Mathf.Clamp(angle, -turn, turn);
+        PlayerFind.TurnToward(transform, target, turn);
         transform.position += transform.up * step;
     }
 }

@@ -21,9 +21,17 @@ public class PlayerFind : MonoBehaviour
         if (timeCount > 0)
         {
             timeCount -= Time.deltaTime;
-            var angle = Constant.GetAngel(transform.position, PlayerController.instance.transform.position) - 90 - transform.eulerAngles.z;
-            angle = ((angle % 360) + 540) % 360 - 180;
-            transform.eulerAngles += Vector3.forward * Mathf.Clamp(angle, -rotation * Time.deltaTime, rotation * Time.deltaTime);
+            TurnToward(transform, PlayerController.instance.transform.position, rotation * Time.deltaTime);
         }
+    }
+
+    /// <summary>
+    /// Turns obj's up toward target by at most maxDegrees, the short way round (CoinEffect too).
+    /// </summary>
+    public static void TurnToward(Transform obj, Vector3 target, float maxDegrees)
+    {
+        var angle = Constant.GetAngel(obj.position, target) - 90 - obj.eulerAngles.z;
+        angle = ((angle % 360) + 540) % 360 - 180;
+        obj.eulerAngles += Vector3.forward * Mathf.Clamp(angle, -maxDegrees, maxDegrees);
     }
 }
