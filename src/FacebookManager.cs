@@ -24,6 +24,11 @@ public class FacebookManager : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // A saved login is made again at start, before the scene's objects read the player.
+        if (ObscuredPrefs.GetInt("auto_login", 0) == 1)
+        {
+            OnSettingConnect();
+        }
     }
 
     public void OnSettingConnect()

@@ -223,9 +223,13 @@ public class MenuTests
         Host.Step(0.05f);
         Assert.True(Harness.RunUntil(() => DeviceStatistics.isRequest));
 
+        // The next start signs the player in again, without a click.
         Host.Reset();
+        FacebookManager.player = null;
+        Facebook.Unity.FB.LogOut();
         b = FbButton();
         Assert.False(b.gameObject.activeSelf);
+        Assert.Equal(Facebook.Unity.AccessToken.CurrentAccessToken.UserId, FacebookManager.player.userID);
 
         // Another device: logging in finds the backup.
         Harness.Reset();
