@@ -244,9 +244,13 @@ public class DataTests
         bt.selectIcon = new GameObject();
         bt.level = Add<UILabel>();
         var go = new GameObject("HeroDetail");
-        go.AddComponent<UIWidget>();
-        go.AddComponent<TweenAlpha>();
+        var widget = go.AddComponent<UIWidget>();
+        widget.alpha = 0;
+        var fade = go.AddComponent<TweenAlpha>();
+        fade.from = 0;
+        fade.enabled = false;
         var d = go.AddComponent<HeroDetail>();
+        Add<HeroView>().popupCharacter = d;
         d.speed = Pips(8);
         d.heart = Pips(6);
         d.firerate = Pips(11);
@@ -256,9 +260,14 @@ public class DataTests
         d.btMax = new GameObject();
         d.unlockPrice = Add<UILabel>();
         d.btHeroes = new[] { bt };
-        Host.Step(0.05f);
+        Host.Run(1);
 
-        d.Init(PlayerData.TYPE.MONEY, bt);
+        // Opened from the hero view, the panel waits 0.5 s before it fades in.
+        bt.OnClick();
+        Host.Run(0.45f);
+        Assert.Equal(0, widget.alpha);
+        Host.Run(1.1f);
+        Assert.Equal(1, widget.alpha);
         Assert.Equal("Increase 20% coin earned", d.ability.text);
         Assert.Equal(new[] { 3, 3, 1 }, new[] { Shown(d.speed), Shown(d.heart), Shown(d.firerate) });
         Assert.True(d.btUnlock.activeSelf);

@@ -145,6 +145,8 @@ namespace UnityEngine
                 awoken = true;
                 Host.Call(this, "Awake", null, false);
                 if (destroyed) return;
+                // Awake may have hidden its own object.
+                act = go.activeInHierarchy;
             }
             if (!act) Host.StopRoutines(this);
             bool on = act && On;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine math: Vector2, Vector3, Quaternion (kept as Euler angles), Color, Color32,
-// Mathf and Random (seeded, repeatable).
+// Mathf and Random (seeded from the clock at launch, as Unity does; Host.Reset reseeds it fixed).
 using System;
 
 namespace UnityEngine
@@ -131,7 +131,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(12345);
+        static System.Random rng = new System.Random(Environment.TickCount);
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)Math.Min(1, rng.NextDouble() * 1.0000001) * (max - min);
