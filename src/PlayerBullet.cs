@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A bullet of the player's gun, pooled under "Bullet": flies along its up and hurts the first
-/// enemy it meets with the gun's damage.
+/// enemy it meets with the gun's damage (twice that in Energy Mode).
 /// </summary>
 public class PlayerBullet : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class PlayerBullet : MonoBehaviour
 
     protected void TakeDamage(Enemy enemy)
     {
-        enemy.GetDamage(PlayerController.instance.GunData.damage);
+        enemy.GetDamage(PlayerController.instance.GunData.damage * (PlayerController.instance.EnergyEffect ? 2 : 1));
     }
 
     protected void Deactive()

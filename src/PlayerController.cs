@@ -30,12 +30,29 @@ public class PlayerController : MonoBehaviour
     bool isAttack;
     float fireCount;
     float dashCount;
+    float bulletCount;
+    float energyCount;
 
     public PlayerData Data { get; private set; }
     public GunData GunData { get; private set; }
     public STATE State { get; private set; }
-    public bool BulletEffect { get; set; }
-    public bool EnergyEffect { get; set; }
+    /// <summary>
+    /// Mega Fire: on for the gun's duration (again from the start when picked up again), the gun
+    /// fires twice as often.
+    /// </summary>
+    public bool BulletEffect
+    {
+        get { return bulletCount > 0; }
+        set { bulletCount = value ? GunData.duration : 0; }
+    }
+    /// <summary>
+    /// Energy Mode: on for the gun's duration, the bullets do twice the damage.
+    /// </summary>
+    public bool EnergyEffect
+    {
+        get { return energyCount > 0; }
+        set { energyCount = value ? GunData.duration : 0; }
+    }
     public bool IsShield { get; set; }
 
     void Awake()
@@ -48,6 +65,8 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
+        bulletCount -= Time.deltaTime;
+        energyCount -= Time.deltaTime;
         if (State == STATE.DASH)
         {
             transform.position += Vector3.right * (direction == DIRECTION.LEFT ? -dashSpeed : dashSpeed) * Time.deltaTime;
@@ -63,7 +82,7 @@ public class PlayerController : MonoBehaviour
             fireCount -= Time.deltaTime;
             if (fireCount <= 0)
             {
-                fireCount += GunData.fireRate;
+                fireCount += BulletEffect ? GunData.fireRate / 2 : GunData.fireRate;
                 // Bullet prefabs are named after the gun type.
                 MyPool.SpawnObj("Bullet", GunData.type.ToString(), transform.position + GunData.shootPoint);
             }
@@ -71,7 +90,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// A shield takes the hit; otherwise one heart is lost.
+    /// A shield takes the hit; otherwise half a heart is lost.
     /// </summary>
     public void GetDamage()
     {
@@ -81,7 +100,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
         unTouch = false;
-        Data.health = Mathf.Max(0, Data.health - 1);
+        Data.health = Mathf.Max(0, Data.health - 0.5f);
     }
 
     public void AddHeart()

@@ -329,7 +329,7 @@ public class PlayTests
         Assert.True(b.gameObject.activeSelf);
         b.SendMessage("OnTriggerEnter2D", player);
         Assert.False(b.gameObject.activeSelf);
-        Assert.Equal(2f, PlayerController.instance.Data.health);
+        Assert.Equal(2.5f, PlayerController.instance.Data.health);
         Assert.Single(Live("Hit"));
         Assert.Equal("hit", SoundManager.sound);
     }
@@ -359,15 +359,32 @@ public class PlayTests
     public void J26_ItemDrops()
     {
         Battle();
+        var p = PlayerController.instance;
+        p.StartAttack();
+        Host.Run(3);
+        Assert.Equal(10, Live("ICE").Length);
         var item = DropItem.SpawnItem(DropItem.ITEM_TYPE.BULLET, Vector3.zero);
         Assert.NotEqual(Vector2.zero, item.GetComponent<Rigidbody2D>().velocity);
         item.SendMessage("OnTriggerEnter2D", player);
-        Assert.True(PlayerController.instance.BulletEffect);
         Assert.False(item.gameObject.activeSelf);
         Assert.Single(Live("Bubble"));
         Assert.Equal(0.3f, Time.timeScale);
         Host.Run(1.1f);
         Assert.Equal(1f, Time.timeScale);
+        // Mega Fire: twice the bullets for the gun's duration, then as before.
+        Host.Run(3);
+        Assert.Equal(20, Live("ICE").Length);
+        Host.Run(p.GunData.duration);
+        Assert.Equal(10, Live("ICE").Length);
+
+        // Energy Mode: twice the damage for the gun's duration.
+        var e = Spawn<NormalEnemy>("NORMAL", -3, 3);
+        DropItem.SpawnItem(DropItem.ITEM_TYPE.ENERGY, Vector3.zero).SendMessage("OnTriggerEnter2D", player);
+        Live("ICE")[0].SendMessage("OnTriggerEnter2D", e.GetComponent<Collider2D>());
+        Assert.Equal(18f, e.Heart);
+        Host.Run(1.1f + p.GunData.duration);
+        Live("ICE")[0].SendMessage("OnTriggerEnter2D", e.GetComponent<Collider2D>());
+        Assert.Equal(17f, e.Heart);
 
         var left = DropItem.SpawnItem(DropItem.ITEM_TYPE.SHIELD, Vector3.zero);
         Host.Run(10.1f);
@@ -375,6 +392,10 @@ public class PlayTests
         for (int i = 0; i < 40; i++) DropItem.SpawnItemRandom(Vector3.zero);
         Assert.Empty(Live("PowerupSpeed"));
     }
+
+    // The hearts shown: F full, H half.
+    static string Drawn(HeartUI ui) => string.Concat(ui.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+        .Select(t => t.GetComponent<UI2DSprite>().sprite2D == ui.hearts[0] ? "F" : "H"));
 
     [Fact]
     public void J27_PlayerHealth()
@@ -390,23 +411,37 @@ public class PlayTests
         });
         var p = PlayerController.instance;
         Host.Step(0.05f);
-        Assert.Equal(3, ui.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.Equal("FFF", Drawn(ui));
 
+        // A hit costs half a heart; a shield takes one.
         var e = Spawn<NormalEnemy>("NORMAL", 0, 0);
         e.SendMessage("OnTriggerEnter2D", player);
-        Assert.Equal(2f, p.Data.health);
+        Host.Step(0.05f);
+        Assert.Equal("FFH", Drawn(ui));
         Assert.False(p.unTouch);
         p.IsShield = true;
         e.SendMessage("OnTriggerEnter2D", player);
-        Assert.Equal(2f, p.Data.health);
         Assert.False(p.IsShield);
-        p.AddHeart();
         p.GetDamage();
-        p.Data.health -= 1.5f;
         Host.Step(0.05f);
+        Assert.Equal("FF", Drawn(ui));
+        p.AddHeart();
+        Assert.Equal(3f, p.Data.health);
+
+        // GENJI's 2.5 hearts hit three times.
+        ObscuredPrefs.SetInt("HeroIndex", (int)PlayerData.TYPE.GENJI);
+        Application.LoadLevel("Map1");
+        p = PlayerController.instance;
+        var drawn = new string[3];
+        for (int i = 0; i < 3; i++)
+        {
+            p.GetDamage();
+            Host.Step(0.05f);
+            drawn[i] = Drawn(ui);
+        }
+        Assert.Equal(new[] { "FF", "FH", "F" }, drawn);
         Assert.True(ui.lowhp.activeSelf);
         Assert.Equal("danger", SoundManager.sound);
-        Assert.Equal(ui.hearts[1], ui.transform.GetChild(0).GetComponent<UI2DSprite>().sprite2D);
 
         Go("trap").AddComponent<TrapCheck>().SendMessage("OnCollisionEnter2D", new Collision2D(player));
         Assert.Equal(0f, p.Data.health);
