@@ -328,7 +328,7 @@ public class Boss5 : Enemy
                         attackTime -= 0.5f;
                         StartCoroutine(FireMissile(1));
                         StartCoroutine(FireMissile(-1));
-                        SoundManager.PlayMusic("rocket");
+                        SoundManager.PlaySound("rocket");
                     }
 
                     timeAttack1 += Time.deltaTime;

@@ -27,7 +27,7 @@ public class BtAds : MonoBehaviour
             System.DateTime pDT;
             if (s != string.Empty)
             {
-                pDT = System.Convert.ToDateTime(s);
+                pDT = Constant.ToDateTime(s);
             }
             else
             {
@@ -95,9 +95,9 @@ public class BtAds : MonoBehaviour
     {
         isReady = false;
         Constant.LogAnalytics("Video Rewarded", "Select watch video", string.Empty, 0);
-        // Refresh reads this back with Convert.ToDateTime and compares it against
+        // Refresh reads this back with Constant.ToDateTime and compares it against
         // DeviceStatistics.GetCurrentTime.
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("timeAds", System.DateTime.Now.ToString());
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("timeAds", Constant.DtToString(System.DateTime.Now));
         StartCoroutine(CheckAds());
         Constant.LogAnalytics("Menu Screen Action", "Touch watch video", "Watch video", 0);
         Constant.LogFirebaseEvent("Watch video ads");

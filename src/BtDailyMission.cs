@@ -92,17 +92,18 @@ public class BtDailyMission : MonoBehaviour
             if (NetWorkControl.instance != null && NetWorkControl.instance.internetConnection)
             {
                 System.DateTime ss = DeviceStatistics.instance.GetCurrentTime();
-                // Days are compared by day-of-month alone.
-                if (playDay != ss.Day)
+                // Days are compared by their count since year 1, so a month later is a new day.
+                int day = (int)(ss.Ticks / System.TimeSpan.TicksPerDay);
+                if (playDay != day)
                 {
                     State = STATE.READY;
                     status.text = CustomLocalization.Get("daily_challenge");
                     // New daily picks are made once per day. The stored GenDay prevents
                     // regenerating them after a restart.
-                    if (generateDay != ss.Day)
+                    if (generateDay != day)
                     {
-                        generateDay = ss.Day;
-                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("GenDay", ss.Day);
+                        generateDay = day;
+                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("GenDay", day);
                         // The int Range excludes its max: hero 1–10, gun 0–9.
                         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyHero", Random.Range(1, 11));
                         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyGun", Random.Range(0, 10));

@@ -40,8 +40,8 @@ public class EnemyFind : MonoBehaviour
                 // the target.
                 var angle = Constant.GetAngel(transform.position, target.transform.position) - 90 - transform.eulerAngles.z;
 
-                if (angle < -180) angle += 360;
-                if (angle > 360) angle -= 360;
+                while (angle < -180) angle += 360;
+                if (angle > 180) angle -= 360;
 
                 // It only checks the sign of the error, so the object swings slightly around the
                 // target direction.

@@ -17,11 +17,11 @@ public class EnemyLinearBig : EnemyLinear
 
         Transform obj = MyPool.SpawnObj("Enemy", Enemy.TYPE.LINEAR.ToString(), transform.position + Vector3.right * 0.2f);
         // Init must run before ActiveMove, because ActiveMove reads the Direction that Init sets.
-        obj.GetComponent<Enemy>().Init(SIZE.MEDIUM, DIRECTION.LEFT);
+        obj.GetComponent<Enemy>().Init(SIZE.MEDIUM, DIRECTION.RIGHT);
         obj.GetComponent<Enemy>().ActiveMove();
 
         obj = MyPool.SpawnObj("Enemy", Enemy.TYPE.LINEAR.ToString(), transform.position - Vector3.right * 0.2f);
-        obj.GetComponent<Enemy>().Init(SIZE.MEDIUM, DIRECTION.RIGHT);
+        obj.GetComponent<Enemy>().Init(SIZE.MEDIUM, DIRECTION.LEFT);
         obj.GetComponent<Enemy>().ActiveMove();
     }
 

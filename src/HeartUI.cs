@@ -40,12 +40,11 @@ public class HeartUI : MonoBehaviour {
 				this.transform.GetChild(i).gameObject.SetActive(i < heart);
 
 				// For health 2.5, children 0 and 1 get the full sprite, child 2 gets hearts[1],
-				// and the loop stops.
-				if(i+1>heart && heart % 1 > 0)
+				// and the children after it stay hidden.
+				if(i+1>heart && heart % 1 > 0 && i < heart)
 				{
 					this.transform.GetChild(i).gameObject.SetActive(true);
 					this.transform.GetChild(i).GetComponent<UI2DSprite>().sprite2D = hearts[1];
-					break;
 				}
 				else
 				{

@@ -43,7 +43,7 @@ public class SquidEnemy : Enemy
 
     public void ReturnIdle()
     {
-        state = STATE.ATTACk_DONE;
+        state = STATE.IDLE;
         timeCount = 0;
         anim.Play("bay");
     }

@@ -95,6 +95,7 @@ public class StaminaBoard : MonoBehaviour
 
 		// A bought slot also refills stamina to the new maximum.
 		Stamina = GetStaminaMax();
+		ObscuredPrefs.SetInt ("STAMINA", stamina);
 
 		Constant.LogAnalytics("Menu Screen Action", "Touch more stamina", "Buy slot", 0);
 		Constant.LogFirebaseEvent ("Buy more stamina");
@@ -116,7 +117,7 @@ public class StaminaBoard : MonoBehaviour
 		if (StaminaText == string.Empty) {
 			staminaTime = System.DateTime.Now;
 		} else {
-			staminaTime = System.DateTime.Parse (StaminaText);
+			staminaTime = Constant.ToDateTime (StaminaText);
 		}
 
 		StartCoroutine(CheckStamina());
@@ -143,7 +144,7 @@ public class StaminaBoard : MonoBehaviour
 				ObscuredPrefs.SetInt ("STAMINA", stamina);
 				// Moving the clock by whole periods rather than to Now keeps the partial period.
 				staminaTime = staminaTime.AddMinutes((staminaPlus*STAMINA_MAX));
-				ObscuredPrefs.SetString("StatinaTime",staminaTime.ToString());
+				ObscuredPrefs.SetString("StatinaTime",Constant.DtToString(staminaTime));
 			}
 			if (Stamina >= GetStaminaMax())
 			{
@@ -168,11 +169,11 @@ public class StaminaBoard : MonoBehaviour
 	}
 
 	public bool SubTractStanima(int value = 1){
-		// At max the refill loop has stopped, so the clock restarts from now and the loop is
-		// started again.
-		if (Stamina == GetStaminaMax ()) {
+		// At or above max the refill loop has stopped, so the clock restarts from now and the loop
+		// is started again.
+		if (Stamina >= GetStaminaMax ()) {
 			staminaTime = System.DateTime.Now;
-			ObscuredPrefs.SetString ("StatinaTime", staminaTime.ToString());
+			ObscuredPrefs.SetString ("StatinaTime", Constant.DtToString(staminaTime));
 
 			Stamina -= value;
 			ObscuredPrefs.SetInt ("STAMINA", stamina);

@@ -9,11 +9,19 @@ public class Tesst : MonoBehaviour {
 	public UnityEngine.UI.Text mes;
 	void Start () {
 		var rewardBasedVideo = RewardBasedVideoAd.Instance;
-		// Handlers attach to the shared ad instance each time Start runs.
+		// Handlers attach to the shared ad instance each time Start runs, and OnDestroy removes them.
 		rewardBasedVideo.OnAdLoaded += RewardBasedVideo_OnAdLoaded;
 		rewardBasedVideo.OnAdFailedToLoad += RewardBasedVideo_OnAdFailedToLoad;
 		rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;
 		rewardBasedVideo.OnAdClosed += RewardBasedVideo_OnAdClosed;
+	}
+
+	void OnDestroy () {
+		var rewardBasedVideo = RewardBasedVideoAd.Instance;
+		rewardBasedVideo.OnAdLoaded -= RewardBasedVideo_OnAdLoaded;
+		rewardBasedVideo.OnAdFailedToLoad -= RewardBasedVideo_OnAdFailedToLoad;
+		rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
+		rewardBasedVideo.OnAdClosed -= RewardBasedVideo_OnAdClosed;
 	}
 
 	void RewardBasedVideo_OnAdRewarded (object sender, Reward e)

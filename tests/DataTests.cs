@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -90,19 +91,31 @@ public class DataTests
     public void J8_StaminaSpendsAndABoughtSlotStaysAfterRestart()
     {
         Harness.Reset();
-        StaminaBoard board = Stamina();
-        Assert.Equal("8/8", board.staminaUI.text);
-        Assert.Equal("Full", board.timeUI.text);
+        // The refill clock is saved under one locale and read back under another.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+        try
+        {
+            StaminaBoard board = Stamina();
+            Assert.Equal("8/8", board.staminaUI.text);
+            Assert.Equal("Full", board.timeUI.text);
 
-        Assert.True(board.SubTractStanima());
-        Assert.Equal("7/8", board.staminaUI.text);
-        Assert.StartsWith("07:", board.timeUI.text);
+            Assert.True(board.SubTractStanima());
+            Assert.Equal("7/8", board.staminaUI.text);
+            Assert.StartsWith("07:", board.timeUI.text);
 
-        board.MoreSlot();
-        Host.Reset();
-        board = Stamina();
-        Assert.Equal(9, board.GetStaminaMax());
-        Assert.Equal("7/9", board.staminaUI.text);
+            board.MoreSlot();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Host.Reset();
+            board = Stamina();
+            Assert.Equal(9, board.GetStaminaMax());
+            Assert.Equal("9/9", board.staminaUI.text);
+            Assert.Equal("Full", board.timeUI.text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -118,6 +131,13 @@ public class DataTests
 
         Assert.False(board.SubTractStanima(4));
         Assert.Equal(3, ObscuredPrefs.GetInt("STAMINA", 0));
+
+        // Raised above the max, refill stops; spending below the max starts it again.
+        board.AddStamina(6);
+        Host.Run(1.1f);
+        Assert.Equal("Full", board.timeUI.text);
+        Assert.True(board.SubTractStanima(2));
+        Assert.StartsWith("07:", board.timeUI.text);
     }
 
     [Fact]

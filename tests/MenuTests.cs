@@ -144,7 +144,7 @@ public class MenuTests
         var d = Daily();
         Assert.True(Harness.RunUntil(() => d.State == BtDailyMission.STATE.READY));
         Assert.Equal(CustomLocalization.Get("daily_challenge"), d.status.text);
-        Assert.Equal(DeviceStatistics.instance.GetCurrentTime().Day, ObscuredPrefs.GetInt("GenDay", 0));
+        Assert.Equal(DeviceStatistics.instance.GetCurrentTime().Ticks / TimeSpan.TicksPerDay, ObscuredPrefs.GetInt("GenDay", 0));
         int hero = ObscuredPrefs.GetInt("DailyHero", 0);
         d.OnClickBt();
         Assert.True(d.board.gameObject.activeSelf);

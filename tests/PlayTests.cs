@@ -266,6 +266,13 @@ public class PlayTests
         Host.Run(0.5f);
         Assert.Equal(from.y - 1, bul.position.y, 3);
         Assert.Equal(from.x + 0.5f, bul.position.x, 3);
+
+        // A second after a hit on the ground it moves again.
+        Touch(q, ground);
+        Host.Run(1.1f);
+        float x = q.transform.position.x;
+        Host.Run(0.5f);
+        Assert.NotEqual(x, q.transform.position.x);
     }
 
     [Fact]
@@ -284,7 +291,7 @@ public class PlayTests
         Assert.True(Fight(b, () => b.State == Boss5.STATE.ATTACK2, 15));
         Assert.True(Time.time >= 10);
         Assert.True(Fight(b, () => Live("EnemyBul2").Any(), 1));
-        Assert.Equal("rocket", SoundManager.music);
+        Assert.Equal("rocket", SoundManager.sound);
         var missile = Live("EnemyBul2")[0];
         Fight(b, () => false, 1);
         Assert.Equal(1.2f, missile.GetComponent<PlayerFind>().timeTrace);
@@ -353,6 +360,12 @@ public class PlayTests
         saw.SendMessage("OnTriggerEnter2D", col);
         Host.Run(1f);
         Assert.Equal(18f, e.Heart, 3);
+
+        // Homing turns the short way, across 0 degrees, toward a target behind its left.
+        Spawn<NormalEnemy>("NORMAL", -3, -0.53f);
+        b = MyPool.SpawnObj("Bullet", "ICE", Vector3.zero, Quaternion.Euler(0, 0, 350));
+        Host.Run(0.1f);
+        Assert.True(b.up.x < 0);
     }
 
     [Fact]
@@ -427,6 +440,11 @@ public class PlayTests
         Assert.Equal("FF", Drawn(ui));
         p.AddHeart();
         Assert.Equal(3f, p.Data.health);
+        // Hearts beyond a half heart are hidden when health drops by more than one at once.
+        Host.Step(0.05f);
+        for (int i = 0; i < 3; i++) p.GetDamage();
+        Host.Step(0.05f);
+        Assert.Equal("FH", Drawn(ui));
 
         // GENJI's 2.5 hearts hit three times.
         ObscuredPrefs.SetInt("HeroIndex", (int)PlayerData.TYPE.GENJI);

@@ -36,6 +36,7 @@ namespace EncryptStringSample
                 // every time.
                 var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations);
                 var keyBytes = password.GetBytes(Keysize / 8);
+                password.Dispose();
                 using (var symmetricKey = new RijndaelManaged())
                 {
                     // Rijndael with a 256-bit block rather than AES, so the IV must be 32 bytes
@@ -95,6 +96,7 @@ namespace EncryptStringSample
                 // decryption fails.
                 var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations);
                 var keyBytes = password.GetBytes(Keysize / 8);
+                password.Dispose();
                 using (var symmetricKey = new RijndaelManaged())
                 {
                     symmetricKey.BlockSize = Keysize;
@@ -138,6 +140,7 @@ namespace EncryptStringSample
 				var rngCsp = new RNGCryptoServiceProvider();
 				// Fill the array with cryptographically secure random bytes.
 				rngCsp.GetBytes (randomBytes);
+				rngCsp.Dispose ();
 			}
 			finally
 			{
