@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Harness;
 
-/// <summary>Data, money, saves and settings jobs: J1, J7, J8, J9, J12, J14, J32.</summary>
+/// <summary>Data, money, saves and settings.</summary>
 public class DataTests
 {
     static UIGrid Pips(int count)
@@ -53,7 +53,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J1_SplashWipesOnNewVersionCountsSessionsAndLoadsMenu()
+    public void SplashWipesOnNewVersionCountsSessionsAndLoadsMenu()
     {
         Harness.Reset();
         PlayerPrefs.SetString("version", "0.1");
@@ -88,7 +88,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J8_StaminaSpendsAndABoughtSlotStaysAfterRestart()
+    public void StaminaSpendsAndABoughtSlotStaysAfterRestart()
     {
         Harness.Reset();
         // The refill clock is saved under one locale and read back under another.
@@ -141,7 +141,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J7_BtCoinTradesGemsForCoinsAndFliesIcons()
+    public void BtCoinTradesGemsForCoinsAndFliesIcons()
     {
         Harness.Reset();
         Add<CoinManager>();
@@ -179,7 +179,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J9_SettingsSwitchConnectGiftOnceAndLanguage()
+    public void SettingsSwitchConnectGiftOnceAndLanguage()
     {
         Harness.Reset();
         Facebook.Unity.FB.LogOut();
@@ -216,7 +216,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J12_GunStatsUpgradeAndLock()
+    public void GunStatsUpgradeAndLock()
     {
         Harness.Reset();
         GunData gun = GunData.Load(GunData.TYPE.FIRE);
@@ -251,7 +251,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J14_HeroDetailShowsStatsUnlocksAndUpgrades()
+    public void HeroDetailShowsStatsUnlocksAndUpgrades()
     {
         Harness.Reset();
         Add<CoinManager>();
@@ -312,7 +312,7 @@ public class DataTests
     }
 
     [Fact]
-    public void J32_StringCipherRoundTripsAndAnotherPhraseFails()
+    public void StringCipherRoundTripsAndAnotherPhraseFails()
     {
         string secret = StringCipher.Encrypt("hello world", "pass");
         Assert.Equal("hello world", StringCipher.Decrypt(secret, "pass"));

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Harness;
 
-/// <summary>Dialog bubbles (J16) and the ads test screen (J31).</summary>
+/// <summary>Dialog bubbles and the ads test screen.</summary>
 public class DialogAdsTests
 {
     [Fact]

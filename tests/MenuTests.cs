@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Harness;
 
-/// <summary>Menu, shop, login and network jobs: J3-J6, J10, J11, J13, J15.</summary>
+/// <summary>Menu, shop, login and network.</summary>
 public class MenuTests
 {
     static GameObject Go(Transform parent = null, bool active = false)
@@ -79,7 +79,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_ServerTimeArrives()
+    public void ServerTimeArrives()
     {
         Harness.Reset();
         Harness.StartServer();
@@ -118,7 +118,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_GachaReadyThenFourHours()
+    public void GachaReadyThenFourHours()
     {
         Harness.Reset();
         Harness.StartServer();
@@ -136,7 +136,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_DailyChallenge()
+    public void DailyChallenge()
     {
         Harness.Reset();
         Harness.StartServer();
@@ -188,7 +188,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_RewardedVideoButton()
+    public void RewardedVideoButton()
     {
         Harness.Reset();
         Harness.StartServer();
@@ -211,7 +211,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J10_FacebookLoginAndBackup()
+    public void FacebookLoginAndBackup()
     {
         Harness.Reset();
         Harness.StartServer();
@@ -241,7 +241,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J11_LeaderboardRows()
+    public void LeaderboardRows()
     {
         Harness.Reset();
         Add<FacebookManager>().OnSettingConnect();
@@ -304,7 +304,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J13_GunShop()
+    public void GunShop()
     {
         Harness.Reset();
         GunData.Unlock(GunData.TYPE.ROCKET);
@@ -368,7 +368,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J15_ShopTutorial()
+    public void ShopTutorial()
     {
         Harness.Reset();
         TalkDialogShop t = null;

@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J17-J30: the battle field, built as a level scene wires it.</summary>
+/// <summary>The battle field, built as a level scene wires it.</summary>
 public class PlayTests
 {
     static Collider2D player, ground;
@@ -129,7 +129,7 @@ public class PlayTests
     static GameObject[] Marks() => Enumerable.Range(0, 3).Select(i => Go("mark", false)).ToArray();
 
     [Fact]
-    public void J17_TutorialMissionsAndDash()
+    public void TutorialMissionsAndDash()
     {
         TutMission1 m1 = null;
         TutMission2 m2 = null;
@@ -170,7 +170,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J18_BouncingEnemy()
+    public void BouncingEnemy()
     {
         Battle();
         ObscuredPrefs.SetInt("AbilityLUCK", 5);
@@ -213,7 +213,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J19_LinearEnemies()
+    public void LinearEnemies()
     {
         Battle();
         var big = Spawn<EnemyLinearBig>("LINEAR_BIG", 0, 3);
@@ -233,7 +233,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J20_SpawnerShootsFan()
+    public void SpawnerShootsFan()
     {
         Battle();
         var s = Spawn<EnemySpawner>("SPAWNER", 0, 1, Enemy.SIZE.SMALL);
@@ -252,7 +252,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J21_SquidAttacks()
+    public void SquidAttacks()
     {
         Battle();
         var q = Spawn<SquidEnemy>("SQUID", -2, -1, Enemy.SIZE.MEDIUM);
@@ -276,7 +276,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J22_Boss5()
+    public void BossJumpsFiresMissilesThenRains()
     {
         BossHealthBar bar = null;
         Battle("Map5", () =>
@@ -309,7 +309,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J23_BossLaserCutAtFirstHit()
+    public void BossLaserCutAtFirstHit()
     {
         Battle();
         var l = Go("laser", false).AddComponent<BossLaser>();
@@ -326,7 +326,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J24_EnemyBulletHurtsPlayer()
+    public void EnemyBulletHurtsPlayer()
     {
         Battle();
         var b = MyPool.SpawnObj("Bullet", "EnemyBul4", new Vector3(0, 3, 0), Quaternion.Euler(0, 0, 180));
@@ -342,7 +342,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J25_PlayerWeapons()
+    public void PlayerWeapons()
     {
         Battle();
         var e = Spawn<NormalEnemy>("NORMAL", -3, 3);
@@ -369,7 +369,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J26_ItemDrops()
+    public void ItemDrops()
     {
         Battle();
         var p = PlayerController.instance;
@@ -411,7 +411,7 @@ public class PlayTests
         .Select(t => t.GetComponent<UI2DSprite>().sprite2D == ui.hearts[0] ? "F" : "H"));
 
     [Fact]
-    public void J27_PlayerHealth()
+    public void PlayerHealth()
     {
         HeartUI ui = null;
         Battle("Map1", () =>
@@ -472,7 +472,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J28_Effects()
+    public void Effects()
     {
         EffectSpawn fx = null;
         Battle("Menu", () =>
@@ -515,7 +515,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J29_ArchiveStars()
+    public void ArchiveStars()
     {
         MapDetail.selectedMap = 1;
         MapDetail.selectedLevel = 2;
@@ -536,7 +536,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J30_TestingLab()
+    public void TestingLabSendsWavesAtTheChosenGun()
     {
         TestingLab.TestingGun = GunData.TYPE.ROCKET;
         Battle("TestGun", () =>

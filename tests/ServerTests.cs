@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2 and J33 against the game server and native stand-ins.</summary>
+/// <summary>The device report and the native bridge, against their stand-ins.</summary>
 public class ServerTests
 {
     static DeviceStatistics StartStatistics()
