@@ -4,12 +4,10 @@ public class Archive : MonoBehaviour
 {
 	private void OnEnable()
 	{
-		bool flag = this.type == Archive.ArchiveType.COMBO;
-		if (flag)
+		if (this.type == Archive.ArchiveType.COMBO)
 		{
 			// Level 8 shows the trigger as a time limit; other levels show it as a combo count.
-			bool flag2 = MapDetail.selectedLevel == 8;
-			if (flag2)
+			if (MapDetail.selectedLevel == 8)
 			{
 				for (int i = 0; i < this.text.Length; i++)
 				{

@@ -278,7 +278,7 @@ public class Boss5 : Enemy
         // Nine bullets at 90°, 110° … 250° form a 160° fan.
         for (int i = 0; i < 9; i++)
         {
-            Transform cBullet = MyPool.SpawnObj("Bullet", "EnemyBul4", pos, Quaternion.Euler(Vector3.forward * (90 + i * 20)));
+            MyPool.SpawnObj("Bullet", "EnemyBul4", pos, Quaternion.Euler(Vector3.forward * (90 + i * 20)));
         }
     }
 
@@ -391,7 +391,7 @@ public class Boss5 : Enemy
         while(p < 7.4f)
         {
             p += 1.2f;
-            Transform cBullet = MyPool.SpawnObj("Bullet", "EnemyBul4", Vector3.up * 4.5f + Vector3.right*p, Quaternion.Euler(Vector3.forward*180));
+            MyPool.SpawnObj("Bullet", "EnemyBul4", Vector3.up * 4.5f + Vector3.right*p, Quaternion.Euler(Vector3.forward*180));
         }
 
         if (groundSound != string.Empty)
@@ -435,9 +435,9 @@ public class Boss5 : Enemy
         int number = value / 15;
         for (int i = 0; i < number; i++)
         {
-            Transform coinPref2 = MyPool.SpawnObj("Enemy", "Coin", transform.position, Quaternion.identity);
+            Transform coin = MyPool.SpawnObj("Enemy", "Coin", transform.position, Quaternion.identity);
             // The int Range excludes its max, so each coin is worth 10–19.
-            coinPref2.GetComponent<CoinController>().Init(Random.Range(10, 20));
+            coin.GetComponent<CoinController>().Init(Random.Range(10, 20));
         }
     }
 }

@@ -31,7 +31,7 @@ public class BossLaser : MonoBehaviour
 
     public float GetAngle(Vector2 a, Vector2 b)
     {
-        Vector3 dir = (Vector3)(b - a);
+        Vector3 dir = b - a;
         dir.Normalize();
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         return angle;

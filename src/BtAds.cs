@@ -35,8 +35,8 @@ public class BtAds : MonoBehaviour
                 // once.
                 pDT = currentDt.AddHours(-2);
             }
-            System.TimeSpan ts1 = currentDt - pDT;
-            if (ts1.TotalHours >= 2)
+            System.TimeSpan elapsed = currentDt - pDT;
+            if (elapsed.TotalHours >= 2)
             {
                 if (AdManager.IsReady())
                 {
@@ -58,7 +58,7 @@ public class BtAds : MonoBehaviour
                 System.TimeSpan dur = new System.TimeSpan(2, 0, 0);
                 // Example: 30 min elapsed shows 01:30:00. Only the Hours field is shown, which is
                 // enough below 2 h.
-                System.TimeSpan countdown = dur - ts1;
+                System.TimeSpan countdown = dur - elapsed;
 
                 status.text = countdown.Hours.ToString("00") + ":" + countdown.Minutes.ToString("00") + ":" + countdown.Seconds.ToString("00");
                 status.color = new Color32(0, 234, 255, 255);

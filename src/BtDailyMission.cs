@@ -91,9 +91,9 @@ public class BtDailyMission : MonoBehaviour
         {
             if (NetWorkControl.instance != null && NetWorkControl.instance.internetConnection)
             {
-                System.DateTime ss = DeviceStatistics.instance.GetCurrentTime();
+                System.DateTime now = DeviceStatistics.instance.GetCurrentTime();
                 // Days are compared by their count since year 1, so a month later is a new day.
-                int day = (int)(ss.Ticks / System.TimeSpan.TicksPerDay);
+                int day = (int)(now.Ticks / System.TimeSpan.TicksPerDay);
                 if (playDay != day)
                 {
                     State = STATE.READY;
@@ -106,14 +106,14 @@ public class BtDailyMission : MonoBehaviour
                         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("GenDay", day);
                         // The int Range excludes its max: hero 1–10, gun 0–9.
                         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyHero", Random.Range(1, 11));
-                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyGun", Random.Range(0, 10));
+                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyGun", Random.Range(0, (int)GunData.TYPE.MAX));
                         // Map 13–39. The multiples of 8 (16, 24, 32) are bumped to 17, 25 and 33.
-                        int aD = Random.Range(13, 40);
-                        if (aD % 8 == 0)
+                        int map = Random.Range(13, 40);
+                        if (map % 8 == 0)
                         {
-                            aD++;
+                            map++;
                         }
-                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyMap", aD);
+                        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DailyMap", map);
                     }
                 }
                 else

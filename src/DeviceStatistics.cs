@@ -41,8 +41,7 @@ public class DeviceStatistics : MonoBehaviour
         AndroidJavaObject ContentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
         AndroidJavaClass SecureSettings = new AndroidJavaClass("android.provider.Settings$Secure");
         // Replaces the field's starting value with the device's Settings.Secure android_id.
-        string android_id = SecureSettings.CallStatic<string>("getString", ContentResolver, "android_id");
-        androidID = android_id;
+        androidID = SecureSettings.CallStatic<string>("getString", ContentResolver, "android_id");
         moreGameDatas = new List<MoreGameData>();
         PushInfo();
     }
@@ -110,17 +109,17 @@ public class DeviceStatistics : MonoBehaviour
         // fails.
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("checkscore", true);
         form.AddField("data_stage", dataStage);
-        WWW w3 = new WWW("https://api.game-server.example/index.php", form);
-        yield return w3;
+        WWW www = new WWW("https://api.game-server.example/index.php", form);
+        yield return www;
         // Marks the request as finished, not as successful.
         isRequest = true;
-        if (!string.IsNullOrEmpty(w3.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
-            print("Error push: " + w3.error);
+            print("Error push: " + www.error);
         }
         else
         {
-            BindingInfo(w3.text);
+            BindingInfo(www.text);
         }
     }
 
@@ -214,8 +213,8 @@ public class DeviceStatistics : MonoBehaviour
         form.AddField("clear_time", clearTime.ToString());
         form.AddField("high_combo", combo.ToString());
         form.AddField("version_code", "3");
-        WWW w3 = new WWW("https://api.game-server.example/index.php", form);
-        yield return w3;
+        WWW www = new WWW("https://api.game-server.example/index.php", form);
+        yield return www;
     }
 
     /// <summary>
@@ -248,16 +247,16 @@ public class DeviceStatistics : MonoBehaviour
         form.AddField("from", fromID.ToString());
         form.AddField("num", num.ToString());
         form.AddField("type", "stage");
-        WWW w3 = new WWW("https://api.game-server.example/index.php", form);
-        yield return w3;
-        if (!string.IsNullOrEmpty(w3.error))
+        WWW www = new WWW("https://api.game-server.example/index.php", form);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
         {
-            print("Error get score: " + w3.error);
+            print("Error get score: " + www.error);
         }
         else
         {
             if (OnDone != null)
-                OnDone(w3.text);
+                OnDone(www.text);
         }
     }
 
@@ -271,8 +270,7 @@ public class DeviceStatistics : MonoBehaviour
     /// </summary>
     public DateTime GetCurrentTime()
     {
-        DateTime dateTime = systemTime.AddSeconds(Time.realtimeSinceStartup - timeStartSecond);
-        return dateTime;
+        return systemTime.AddSeconds(Time.realtimeSinceStartup - timeStartSecond);
     }
 
     /// <summary>
@@ -292,11 +290,11 @@ public class DeviceStatistics : MonoBehaviour
     IEnumerator RequestTime()
     {
         WWWForm form = new WWWForm();
-        WWW w3 = new WWW("https://api.game-server.example/index.php?index=get_time", form);
-        yield return w3;
-        if (string.IsNullOrEmpty(w3.error))
+        WWW www = new WWW("https://api.game-server.example/index.php?index=get_time", form);
+        yield return www;
+        if (string.IsNullOrEmpty(www.error))
         {
-            currentTime = w3.text;
+            currentTime = www.text;
             systemTime = NetWorkControl.UnixTimeStampToDateTime(double.Parse(currentTime));
             timeStartSecond = Time.realtimeSinceStartup;
             NetWorkControl.instance.internetConnection = true;

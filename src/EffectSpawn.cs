@@ -48,10 +48,9 @@ public class EffectSpawn : MonoBehaviour
     }
     IEnumerator SpawnStamina1(int value, Vector3 fromPos, Vector3 toPos)
     {
-        int tmp = value;
         // Stamina spawns one icon per point plus one, with no cap, so 30 stamina gives 31 icons
         // spaced 0.05 s apart.
-        for (int i = 0; i <= tmp; i++)
+        for (int i = 0; i <= value; i++)
         {
             var coinEff = MyPool.SpawnObj("Effect", "StaminaEff", fromPos + new Vector3(Random.Range(-0.05f, 0.05f), 1 + Random.Range(-0.05f, 0.05f)), Quaternion.Euler(Vector3.forward * Random.Range(0, 360)));
             coinEff.parent = transform;

@@ -140,7 +140,7 @@ public class Enemy : MonoBehaviour
                     rigid.isKinematic = false;
                     rigid.velocity = frezeeVelocity;
                 }
-                ice.SetActive(value: isFrezee);
+                ice.SetActive(isFrezee);
             }
         }
     }
@@ -303,7 +303,7 @@ public class Enemy : MonoBehaviour
     {
         Direction = DIRECTION.LEFT;
         currentVelocity = -velocity;
-        rigid.velocity = new Vector2(-velocity, rigid.velocity.y); ;
+        rigid.velocity = new Vector2(-velocity, rigid.velocity.y);
     }
 
     public virtual void ActiveMove()

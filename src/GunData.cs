@@ -62,7 +62,7 @@ public class GunData {
 	public static GunData LoadDailyGun(GunData.TYPE index)
 	{
 		GunData gunData = new GunData();
-		gunData.type = (TYPE)index;
+		gunData.type = index;
 		// Daily guns always use level index 9, whatever the saved upgrades.
 		gunData.upgradeTime = 9;
 			
@@ -74,7 +74,7 @@ public class GunData {
 	public static GunData Load (TYPE index)
 	{
 		GunData gunData = new GunData();
-		gunData.type = (TYPE)index;
+		gunData.type = index;
 		gunData.upgradeTime = GunData.GetUpgradeTime(gunData.type);
 		
 		gunData.UpdateStats();

@@ -43,11 +43,11 @@ public class GunRecommend : MonoBehaviour {
 	{
 		this.gameObject.SetActive(true);
 		iconImage.sprite = heroSprite[(int)playerType];
-		PlayerDataConstant dataContant = GameData.GetInstance().listChar[playerType.ToString()];
+		PlayerDataConstant dataConstant = GameData.GetInstance().listChar[playerType.ToString()];
 		nameTxt.text = Constant.GetHeroName(playerType);
 		
-		priceTxt.text = dataContant.unlockCost.ToString("N0");
-		if(dataContant.costType == Constant.COST_TYPE.GEM)
+		priceTxt.text = dataConstant.unlockCost.ToString("N0");
+		if(dataConstant.costType == Constant.COST_TYPE.GEM)
 		{
 			currency.sprite = currenySprite[1];
 		}else

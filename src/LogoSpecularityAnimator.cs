@@ -25,13 +25,12 @@ public class LogoSpecularityAnimator : MonoBehaviour
 		for (;;)
 		{
 			// Each pass restarts at startX and keeps y and z.
-			base.transform.localPosition = new Vector3(startX, base.transform.localPosition.y, base.transform.localPosition.z);
-			while (base.transform.localPosition.x < endX)
+			transform.localPosition = new Vector3(startX, transform.localPosition.y, transform.localPosition.z);
+			while (transform.localPosition.x < endX)
 			{
-				MonoBehaviour component = this;
 				// Moves speed units per second, so the last step can pass endX by up to one
 				// frame's movement.
-				component.transform.localPosition += new Vector3(Time.deltaTime * speed, 0f, 0f);
+				transform.localPosition += new Vector3(Time.deltaTime * speed, 0f, 0f);
 				yield return null;
 			}
 			yield return new WaitForSeconds(delay);

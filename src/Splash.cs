@@ -29,7 +29,7 @@ public class Splash : MonoBehaviour
         Constant.LogUserProperty("total_coin", totalCoinAll.ToString());
         Constant.LogUserProperty("curr_coin", totalCoin.ToString());
 
-        GameData gameInstance = GameData.GetInstance();
+        GameData.GetInstance();
 
         Application.targetFrameRate = 40;
         Application.LoadLevel("Menu");

@@ -108,7 +108,7 @@ public class SquidEnemy : Enemy
 
     public void Attack()
     {
-        Transform bul = MyPool.SpawnObj("Bullet", "EnemyBul5", attackPoint.position, Quaternion.identity);
+        MyPool.SpawnObj("Bullet", "EnemyBul5", attackPoint.position, Quaternion.identity);
     }
 
     public override void OnDeath()

@@ -109,15 +109,15 @@ public class StaminaBoard : MonoBehaviour
 		Stamina = ObscuredPrefs.GetInt("STAMINA", STAMINA_MAX);
 		// The key is spelled "StatinaTime" everywhere, and reads and writes must use the same
 		// spelling.
-		var StaminaText = ObscuredPrefs.GetString ("StatinaTime", string.Empty);
+		var staminaText = ObscuredPrefs.GetString ("StatinaTime", string.Empty);
 		if (ObscuredPrefs.GetBool("vip", false)) {
 			staminaBonus = 4;
 		}	
 		// With no saved time, refill counts from now.
-		if (StaminaText == string.Empty) {
+		if (staminaText == string.Empty) {
 			staminaTime = System.DateTime.Now;
 		} else {
-			staminaTime = Constant.ToDateTime (StaminaText);
+			staminaTime = Constant.ToDateTime (staminaText);
 		}
 
 		StartCoroutine(CheckStamina());

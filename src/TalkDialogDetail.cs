@@ -20,7 +20,7 @@ public class TalkDialogDetail : MonoBehaviour {
 
 	float soundCount;
 
-	float tmp;
+	float stepTime;
 
 	int step;
 
@@ -35,7 +35,7 @@ public class TalkDialogDetail : MonoBehaviour {
 		}
 		set{
 			step = value;
-			tmp = 0;
+			stepTime = 0;
 		}
 	}
 
@@ -102,9 +102,9 @@ public class TalkDialogDetail : MonoBehaviour {
 
 		switch (step) {
 		case 0:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
+				stepTime = 0;
 				InitDialog (CustomLocalization.Get("detail_tut1"), new Vector2 (500, 86));
 				Step ++;
 			}
@@ -114,9 +114,9 @@ public class TalkDialogDetail : MonoBehaviour {
 
 				break;
 		case 2:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
+				stepTime = 0;
 				InitDialog (CustomLocalization.Get("detail_tut3"), new Vector2 (500, 150));
 				Step ++;
 				container.SetActive (true);
@@ -124,9 +124,9 @@ public class TalkDialogDetail : MonoBehaviour {
 			}
 			break;
 		case 3:
-			tmp += Time.deltaTime;
-			if (tmp > 1.5f) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 1.5f) {
+				stepTime = 0;
 				Add ("\n" + CustomLocalization.Get ("detail_tut4"));
 				Step ++;
 			}
@@ -134,20 +134,20 @@ public class TalkDialogDetail : MonoBehaviour {
 		// Runs after case 4; the steps go 3, 4, 5, and step 6 has no case, so it ends the
 		// sequence.
 		case 5:
-			tmp += Time.deltaTime;
-			if (tmp > 1f) {
+			stepTime += Time.deltaTime;
+			if (stepTime > 1f) {
 				hand1.SetActive (false);
 				hand2.SetActive (true);
-				tmp = 0;
+				stepTime = 0;
 				dialogTxtLabel.text = string.Empty;
 				InitDialog (CustomLocalization.Get ("detail_tut2"), new Vector2 (346, 86));
 				Step ++;
 			}
 			break;
 		case 4:
-			tmp += Time.deltaTime;
-			if (tmp > 3) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 3) {
+				stepTime = 0;
 				Step++;
 				container.SetActive (false);
 			}				

@@ -28,7 +28,7 @@ public class TalkDialogShop : MonoBehaviour {
 	const float timeMax = 0.03f;
 	float soundCount;
 
-	float tmp;
+	float stepTime;
 
 	int step;
 
@@ -40,7 +40,7 @@ public class TalkDialogShop : MonoBehaviour {
 		}
 		set{
 			step = value;
-			tmp = 0;
+			stepTime = 0;
 		}
 	}
 	void Start () {
@@ -130,17 +130,17 @@ public class TalkDialogShop : MonoBehaviour {
 		// Steps 2, 3, 6, 10, 21 and 24 have no case and wait for Step to be set from outside.
 		switch (step) {
 		case 0:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
+				stepTime = 0;
 				InitDialog (CustomLocalization.Get("shop_tut1"), new Vector2 (420, 150));
 				Step ++;
 			}
 			break;
 		case 1:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
+				stepTime = 0;
 				Add ("\n" + CustomLocalization.Get ("shop_tut3"));
 				hand1.SetActive (true);
 				// Skips step 2 and waits at step 3.
@@ -156,15 +156,15 @@ public class TalkDialogShop : MonoBehaviour {
 			break;
 
 		case 5:
-			if (tmp > 1) {
-				tmp = 0;
-				// Sets the field directly, so the setter's tmp reset is skipped; tmp was zeroed
-				// just above.
+			if (stepTime > 1) {
+				stepTime = 0;
+				// Sets the field directly, so the setter's stepTime reset is skipped; stepTime was
+				// zeroed just above.
 				step ++;
 				hand1.SetActive (true);
 				InitDialog (CustomLocalization.Get("shop_tut4"), new Vector2(420, 110));
 			}else{
-				tmp += Time.deltaTime;
+				stepTime += Time.deltaTime;
 			}
 			break;
 		case 7:
@@ -173,21 +173,21 @@ public class TalkDialogShop : MonoBehaviour {
 			break;
 		case 8:
 			hand2.SetActive (false);
-			tmp += Time.deltaTime;
+			stepTime += Time.deltaTime;
 			// Clears the text on every frame of the 0.5 s pause.
 			InitDialog (string.Empty);
-			if (tmp > 0.5f) {
+			if (stepTime > 0.5f) {
 				GunView.instance.popupGun.gameObject.SetActive(false);
 				InitDialog (CustomLocalization.Get ("shop_tut5"));
 				Step++;
-				tmp = 0;
+				stepTime = 0;
 				// The first part is marked done here, before its closing lines are shown.
 				ObscuredPrefs.SetInt ("IsTutShop", 1);
 			}
 			break;
 		case 9:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
 				InitDialog (CustomLocalization.Get("shop_tut6"));
 				hand3.SetActive (true);
 				// Step 10 has no case, so the sequence ends here.
@@ -196,10 +196,10 @@ public class TalkDialogShop : MonoBehaviour {
 			}
 			break;
 		case 20:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
 
-				tmp = 0;
+				stepTime = 0;
 				InitDialog (CustomLocalization.Get("tutorial_start4"), new Vector2 (420, 110));
 				hand4.SetActive (true);
 				Step ++;
@@ -207,31 +207,31 @@ public class TalkDialogShop : MonoBehaviour {
 			break;
 		case 22:
 			hand4.SetActive (false);
-			tmp += Time.deltaTime;
-			if (tmp > 0.5f) {
-				tmp = 0;
+			stepTime += Time.deltaTime;
+			if (stepTime > 0.5f) {
+				stepTime = 0;
 				InitDialog (CustomLocalization.Get("tutorial_start5"), new Vector2 (420, 150));
 				Step ++;
 			}		
 			break;
 
 		case 23:
-			tmp += Time.deltaTime;
-			if (tmp > 1) {
+			stepTime += Time.deltaTime;
+			if (stepTime > 1) {
 				Step ++;
 				hand5.SetActive (true);
 			}		
 			break;
 		case 25:
 			hand5.SetActive (false);
-			tmp += Time.deltaTime;
+			stepTime += Time.deltaTime;
 			InitDialog (string.Empty);
-			if (tmp > 0.5f) {
+			if (stepTime > 0.5f) {
 				HeroView.instance.popupCharacter.gameObject.SetActive(false);
 				InitDialog (CustomLocalization.Get ("shop_tut5"));
 				// Jumps to step 9 to reuse the closing message and the hand3 prompt.
 				Step = 9;
-				tmp = 0;
+				stepTime = 0;
 				ObscuredPrefs.SetInt ("IsTutShop1", 1);
 				// Cleared so the upgrade part does not start again while this value stays false.
 				tutUpgrade = false;

@@ -30,13 +30,11 @@ namespace EncryptStringSample
 			var saltStringBytes = Generate256BitsOfRandomEntropy ();
 			var ivStringBytes = Generate256BitsOfRandomEntropy ();
 			var plainTextBytes = Encoding.UTF8.GetBytes (plainText);
-            try
+            // PBKDF2 with a new salt each call, so the same pass phrase gives a different key
+            // every time.
+            using (var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations))
             {
-                // PBKDF2 with a new salt each call, so the same pass phrase gives a different key
-                // every time.
-                var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations);
                 var keyBytes = password.GetBytes(Keysize / 8);
-                password.Dispose();
                 using (var symmetricKey = new RijndaelManaged())
                 {
                     // Rijndael with a 256-bit block rather than AES, so the IV must be 32 bytes
@@ -70,10 +68,6 @@ namespace EncryptStringSample
                     }
                 }
             }
-            finally
-            {
-                
-            }
 
 			return cipherText;
 		}
@@ -90,13 +84,11 @@ namespace EncryptStringSample
 			// Get the actual cipher text bytes by removing the first 64 bytes from the cipherText string.
 			var cipherTextBytes = cipherTextBytesWithSaltAndIv.Skip ((Keysize / 8) * 2).Take (cipherTextBytesWithSaltAndIv.Length - ((Keysize / 8) * 2)).ToArray ();
             string plainText = string.Empty;
-            try
+            // Key derivation must use the same iteration count and key size as Encrypt, or
+            // decryption fails.
+            using (var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations))
             {
-                // Key derivation must use the same iteration count and key size as Encrypt, or
-                // decryption fails.
-                var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations);
                 var keyBytes = password.GetBytes(Keysize / 8);
-                password.Dispose();
                 using (var symmetricKey = new RijndaelManaged())
                 {
                     symmetricKey.BlockSize = Keysize;
@@ -122,10 +114,6 @@ namespace EncryptStringSample
                     }
                 }
             }
-            finally
-            {
-               
-            }
 
 			return plainText;
 		}
@@ -135,16 +123,10 @@ namespace EncryptStringSample
 		{
 			// Used for both salt and IV, whose sizes both equal Keysize / 8.
 			var randomBytes = new byte[32]; // 32 Bytes will give us 256 bits.
-			try
-			{               
-				var rngCsp = new RNGCryptoServiceProvider();
+			using (var rngCsp = new RNGCryptoServiceProvider())
+			{
 				// Fill the array with cryptographically secure random bytes.
 				rngCsp.GetBytes (randomBytes);
-				rngCsp.Dispose ();
-			}
-			finally
-			{
-				
 			}
 			return randomBytes;
 		}
