@@ -51,7 +51,7 @@ public class Boss5 : Enemy
         {
             anim.Play("len");
         }
-        frezeeTime = 1f;
+        freezeTime = 1f;
         BossHealthBar.instance.Init(this);
         state = STATE.ATTACK1;
     }
@@ -151,9 +151,9 @@ public class Boss5 : Enemy
        
     }
 
-    public override void OnFrezee()
+    public override void OnFreeze()
     {
-        base.OnFrezee();
+        base.OnFreeze();
     }
 
 
@@ -209,7 +209,7 @@ public class Boss5 : Enemy
         LeanTween.rotate(gameObject, Vector3.forward*180, 0.5f);
         yield return new WaitForSeconds(1f);
         // Each phase waits out a freeze, so the timeline pauses instead of firing while frozen.
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         step = 2;
 
@@ -222,7 +222,7 @@ public class Boss5 : Enemy
         yield return new WaitForSeconds(0.5f);
         LeanTween.moveX(gameObject, -3, 0.5f);
         yield return new WaitForSeconds(1);
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         Attack(attackPoint[0].position);
         Attack(attackPoint[1].position);
@@ -233,7 +233,7 @@ public class Boss5 : Enemy
         yield return new WaitForSeconds(0.5f);
         LeanTween.moveX(gameObject, 3, 1);
         yield return new WaitForSeconds(1.5f);
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         Attack(attackPoint[0].position);
         Attack(attackPoint[1].position);
@@ -244,16 +244,16 @@ public class Boss5 : Enemy
         yield return new WaitForSeconds(0.5f);
         LeanTween.moveX(gameObject, 0, 0.5f);
         yield return new WaitForSeconds(0.7f);
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         anim.Play("tancong");
         step = 3;
         yield return new WaitForSeconds(5f);
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         step = 4;
         yield return new WaitForSeconds(3f);
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         anim.Play("xuong");
         // cancelAll stops every LeanTween tween, not only this boss's.
@@ -262,7 +262,7 @@ public class Boss5 : Enemy
         LeanTween.rotate(gameObject, Vector3.zero, 0.5f);
         yield return new WaitForSeconds(1.5f);
 
-        while (IsFrezee)
+        while (IsFreeze)
             yield return null;
         rigid.velocity = Vector2.zero;
         rigid.gravityScale = 1.5f;

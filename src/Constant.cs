@@ -85,7 +85,7 @@ public static class Constant
     /// <summary>
     /// Degrees from one point to the other, 0 along +x.
     /// </summary>
-    public static float GetAngel(Vector3 from, Vector3 to)
+    public static float GetAngle(Vector3 from, Vector3 to)
     {
         return Mathf.Atan2(to.y - from.y, to.x - from.x) * Mathf.Rad2Deg;
     }

@@ -51,11 +51,11 @@ public class Enemy : MonoBehaviour
 
     public int value;
 
-    private bool isFrezee;
+    private bool isFreeze;
 
-    private Vector2 frezeeVelocity = Vector2.zero;
-    protected float frezeeTime = 3f;
-    private float frezeeAnimSpeed;
+    private Vector2 freezeVelocity = Vector2.zero;
+    protected float freezeTime = 3f;
+    private float freezeAnimSpeed;
 
     public bool isBoss = false;
 
@@ -102,24 +102,24 @@ public class Enemy : MonoBehaviour
 
     public float Heart { get { return heart; } }
 
-    public bool IsFrezee
+    public bool IsFreeze
     {
         get
         {
-            return isFrezee;
+            return isFreeze;
         }
 
         set
         {
             // Only a real change runs the body, so freezing twice never overwrites the saved
             // velocity with zero.
-            if (isFrezee != value)
+            if (isFreeze != value)
             {
-                isFrezee = value;
-                if (isFrezee)
+                isFreeze = value;
+                if (isFreeze)
                 {
                     // The velocity is saved before zeroing so unfreezing restores the same arc.
-                    frezeeVelocity = rigid.velocity;
+                    freezeVelocity = rigid.velocity;
 
                     rigid.velocity = Vector3.zero;
                     // Kinematic stops gravity from moving the body while frozen.
@@ -127,37 +127,37 @@ public class Enemy : MonoBehaviour
                     var anim = GetComponent<Animator>();
                     if (anim != null)
                     {
-                        frezeeAnimSpeed = anim.speed;
+                        freezeAnimSpeed = anim.speed;
                         anim.speed = 0;
                     }
 
-                    OnFrezee();
+                    OnFreeze();
                 }
                 else
                 {
-                    // The animator speed is restored in OnDefrezee, not here, so setting IsFrezee
+                    // The animator speed is restored in OnDefreeze, not here, so setting IsFreeze
                     // false directly leaves a zero-speed animator.
                     rigid.isKinematic = false;
-                    rigid.velocity = frezeeVelocity;
+                    rigid.velocity = freezeVelocity;
                 }
-                ice.SetActive(isFrezee);
+                ice.SetActive(isFreeze);
             }
         }
     }
 
-    public virtual void OnFrezee()
+    public virtual void OnFreeze()
     {
-        // Schedules the thaw after frezeeTime seconds, 3 by default; subclasses may override to
+        // Schedules the thaw after freezeTime seconds, 3 by default; subclasses may override to
         // change it.
-        Invoke("OnDefrezee", frezeeTime);
+        Invoke("OnDefreeze", freezeTime);
     }
-    public virtual void OnDefrezee()
+    public virtual void OnDefreeze()
     {
-        IsFrezee = false;
+        IsFreeze = false;
         var anim = GetComponent<Animator>();
         if (anim != null)
         {
-            anim.speed = frezeeAnimSpeed;
+            anim.speed = freezeAnimSpeed;
         }
     }
 
@@ -192,7 +192,7 @@ public class Enemy : MonoBehaviour
         heart = data.health;
         value = data.coinDrop;
         baseScore = data.score;
-        IsFrezee = false;
+        IsFreeze = false;
         // These two levels enable the collider sooner, after 0.2 s instead of 0.6 s.
         if (Application.loadedLevelName == "Map4" || Application.loadedLevelName == "Endless")
             Invoke("ActiveCollider", 0.2f);
@@ -211,7 +211,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (!IsFrezee)
+        if (!IsFreeze)
             AI();
     }
     public virtual void AI()
@@ -348,7 +348,7 @@ public class Enemy : MonoBehaviour
             }
         }
         // Hits on a frozen enemy do not charge the special kill counter.
-        if (!IsFrezee)
+        if (!IsFreeze)
             BtSpecial.instance.AddKill();
         heart -= damage;
         if (heart <= 0)
@@ -507,7 +507,7 @@ public class Enemy : MonoBehaviour
     }
     protected virtual void OnAttackPlayer()
     {
-        if (!IsFrezee)
+        if (!IsFreeze)
         {
             // During a dash with this ability the player hits the enemy, using abilityRate as the
             // damage, and takes no damage.

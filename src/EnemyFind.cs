@@ -38,7 +38,7 @@ public class EnemyFind : MonoBehaviour
             {
                 // The -90 turns the target angle into a z rotation with transform.up pointing at
                 // the target.
-                var angle = Constant.GetAngel(transform.position, target.transform.position) - 90 - transform.eulerAngles.z;
+                var angle = Constant.GetAngle(transform.position, target.transform.position) - 90 - transform.eulerAngles.z;
 
                 while (angle < -180) angle += 360;
                 if (angle > 180) angle -= 360;

@@ -30,7 +30,7 @@ public class PlayerFind : MonoBehaviour
     /// </summary>
     public static void TurnToward(Transform obj, Vector3 target, float maxDegrees)
     {
-        var angle = Constant.GetAngel(obj.position, target) - 90 - obj.eulerAngles.z;
+        var angle = Constant.GetAngle(obj.position, target) - 90 - obj.eulerAngles.z;
         angle = ((angle % 360) + 540) % 360 - 180;
         obj.eulerAngles += Vector3.forward * Mathf.Clamp(angle, -maxDegrees, maxDegrees);
     }

@@ -168,7 +168,7 @@ public class StaminaBoard : MonoBehaviour
 		ObscuredPrefs.SetInt ("STAMINA", stamina);
 	}
 
-	public bool SubTractStanima(int value = 1){
+	public bool SubtractStamina(int value = 1){
 		// At or above max the refill loop has stopped, so the clock restarts from now and the loop
 		// is started again.
 		if (Stamina >= GetStaminaMax ()) {

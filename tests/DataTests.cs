@@ -100,7 +100,7 @@ public class DataTests
             Assert.Equal("8/8", board.staminaUI.text);
             Assert.Equal("Full", board.timeUI.text);
 
-            Assert.True(board.SubTractStanima());
+            Assert.True(board.SubtractStamina());
             Assert.Equal("7/8", board.staminaUI.text);
             Assert.StartsWith("07:", board.timeUI.text);
 
@@ -129,14 +129,14 @@ public class DataTests
         Assert.Equal("3/8", board.staminaUI.text);
         Assert.StartsWith("03:5", board.timeUI.text);
 
-        Assert.False(board.SubTractStanima(4));
+        Assert.False(board.SubtractStamina(4));
         Assert.Equal(3, ObscuredPrefs.GetInt("STAMINA", 0));
 
         // Raised above the max, refill stops; spending below the max starts it again.
         board.AddStamina(6);
         Host.Run(1.1f);
         Assert.Equal("Full", board.timeUI.text);
-        Assert.True(board.SubTractStanima(2));
+        Assert.True(board.SubtractStamina(2));
         Assert.StartsWith("07:", board.timeUI.text);
     }
 

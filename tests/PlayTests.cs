@@ -182,9 +182,9 @@ public class PlayTests
         var e = Spawn<NormalEnemy>("NORMAL", 0, 1, Enemy.SIZE.LARGE, Enemy.DIRECTION.RIGHT);
         Touch(e, ground);
         Assert.Equal(new Vector2(2, 11), e.rigid.velocity);
-        e.IsFrezee = true;
+        e.IsFreeze = true;
         Host.Run(3.1f);
-        Assert.False(e.IsFrezee);
+        Assert.False(e.IsFreeze);
         Assert.Equal(2f, e.rigid.velocity.x);
 
         int kills = MissionBar.KILL_COUNT;
